@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameObjectDeactivate : MonoBehaviour
+{
+    public void DeactivateGameObject()
+    {
+        gameObject.SetActive(false);
+    }
+}
