@@ -152,10 +152,10 @@ public class GameManager : MonoBehaviour {
                 {
                     // In a level the controller is hidden and handed to the dialog, which can
                     // restore it; when paused nothing is handed over.
+                    quitObject.uiJoystickController = controller.GetComponentInChildren<UIJoystickController>();
                     instance.controller.SetActive(false);
 
                     quitObject.controller = controller;
-                    quitObject.uiJoystickController = controller.GetComponentInChildren<UIJoystickController>();
                 }
             }
             
@@ -699,18 +699,18 @@ public class GameManager : MonoBehaviour {
             if (numberOfBestTimes <= 5)
             {
                 // Counts 2 to 5 give 40% to 100%, 20% each.
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_rookie_of_the_year, 20f * numberOfBestTimes, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_record_breaker_apprentice, 20f * numberOfBestTimes, (bool success) => { });
             }
             else if (numberOfBestTimes > 5 && numberOfBestTimes <= 15)
             {
                 // Counts 6 to 15 give 10% each; for example 10 best times gives 50%.
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_all_star, 10f * (numberOfBestTimes - 5), (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_record_breaker_journeyman, 10f * (numberOfBestTimes - 5), (bool success) => { });
             }
             else if (numberOfBestTimes > 15 && numberOfBestTimes <= 30)
             {
                 // Counts 16 to 30 give one fifteenth each, reaching 100% at 30. Beyond 30 nothing
                 // is reported.
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_hall_of_fame, 6.666666666666666f * (numberOfBestTimes - 15), (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_record_breaker_master, 6.666666666666666f * (numberOfBestTimes - 15), (bool success) => { });
             }
         }
         else {
@@ -727,16 +727,16 @@ public class GameManager : MonoBehaviour {
         switch (curScene)
         {
             case 8:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_world_1, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_spring_is_over, 100, (bool success) => { });
                 break;
             case 16:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_world_2, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_summer_is_over, 100, (bool success) => { });
                 break;
             case 24:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_world_3, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_autumn_is_over, 100, (bool success) => { });
                 break;
             case 32:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_world_4, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_winter_is_over, 100, (bool success) => { });
                 break;
         }
     }
@@ -749,100 +749,100 @@ public class GameManager : MonoBehaviour {
         switch (curScene)
         {
             case 1://Level 1
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_1_player, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_1, 100, (bool success) => { });
                 break;
             case 2:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_1_panic_room, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_2, 100, (bool success) => { });
                 break;
             case 3:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_1_mega_weights, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_3, 100, (bool success) => { });
                 break;
             case 4:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_1_gears_of_misfortune, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_4, 100, (bool success) => { });
                 break;
             case 5:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_1_laser_stairway, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_5, 100, (bool success) => { });
                 break;
             case 6:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_1_a_stupid_fire_ant, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_6, 100, (bool success) => { });
                 break;
             case 7://Level 2
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_2_curses, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_7, 100, (bool success) => { });
                 break;
             case 8:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_2_memory_mayhem, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_8, 100, (bool success) => { });
                 break;
             case 9:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_2_quaking_in_your_shoes, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_9, 100, (bool success) => { });
                 break;
             case 10:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_2_stone_heads, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_10, 100, (bool success) => { });
                 break;
             case 11:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_2_guardians, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_11, 100, (bool success) => { });
                 break;
             case 12:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_2_break_the_lock, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_12, 100, (bool success) => { });
                 break;
             case 13://Level 3
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_3_curse_the_darkness, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_13, 100, (bool success) => { });
                 break;
             case 14:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_3_mystery_grid, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_14, 100, (bool success) => { });
                 break;
             case 15:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_3_what_once_was, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_15, 100, (bool success) => { });
                 break;
             case 16:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_3_plates_of_fate, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_16, 100, (bool success) => { });
                 break;
             case 17:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_3_awakening, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_17, 100, (bool success) => { });
                 break;
             case 18:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_3_altar_of_failure, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_18, 100, (bool success) => { });
                 break;
             case 19://Level 4
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_4_strange_stairs, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_19, 100, (bool success) => { });
                 break;
             case 20:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_4_let_them_fly, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_20, 100, (bool success) => { });
                 break;
             case 21:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_4_awaken_the_beast, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_21, 100, (bool success) => { });
                 break;
             case 22:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_4_upside_down, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_22, 100, (bool success) => { });
                 break;
             case 23:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_4_all_around_you, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_23, 100, (bool success) => { });
                 break;
             case 24:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_4_trials_of_the_bat, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_24, 100, (bool success) => { });
                 break;
             case 25://Level 5
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_keep_on_trying, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_25, 100, (bool success) => { });
                 break;
             case 26:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_curse_of_uncertainty, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_26, 100, (bool success) => { });
                 break;
             case 27:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_levitation_panic, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_27, 100, (bool success) => { });
                 break;
             case 28:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_monster_within, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_28, 100, (bool success) => { });
                 break;
             case 29:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_enlightenment, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_29, 100, (bool success) => { });
                 break;
             case 30:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_dancing_monkeys, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_30, 100, (bool success) => { });
                 break;
             case 31:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_superb_roll, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_31, 100, (bool success) => { });
                 break;
             case 32:
-                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_level_5_i_command_the_power, 100, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportProgress(GPGSIds.achievement_in_control_level_32, 100, (bool success) => { });
                 break;
         }
     }
@@ -856,100 +856,100 @@ public class GameManager : MonoBehaviour {
         switch (curScene)
         {
             case 1: //Temple 1
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1_player, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1, (bool success) => { });
                 break;
             case 2:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1_panic_room, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2, (bool success) => { });
                 break;
             case 3:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1_mega_weights, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3, (bool success) => { });
                 break;
             case 4:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1_gears_of_misfortune, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4, (bool success) => { });
                 break;
             case 5:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1_laser_stairway, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5, (bool success) => { });
                 break;
             case 6:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_1_a_stupid_fire_ant, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_6, (bool success) => { });
                 break;
             case 7: //Temple 2
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2_curses, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_7, (bool success) => { });
                 break;
             case 8:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2_memory_mayhem, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_8, (bool success) => { });
                 break;
             case 9:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2_quaking_in_your_shoes, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_9, (bool success) => { });
                 break;
             case 10:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2_stone_heads, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_10, (bool success) => { });
                 break;
             case 11:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2_guardians, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_11, (bool success) => { });
                 break;
             case 12:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_2_break_the_lock, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_12, (bool success) => { });
                 break;
             case 13://Temple 3
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3_curse_the_darkness, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_13, (bool success) => { });
                 break;
             case 14:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3_mystery_grid, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_14, (bool success) => { });
                 break;
             case 15:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3_what_once_was, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_15, (bool success) => { });
                 break;
             case 16:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3_plates_of_fate, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_16, (bool success) => { });
                 break;
             case 17:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3_awakening, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_17, (bool success) => { });
                 break;
             case 18:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_3_altar_of_failure, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_18, (bool success) => { });
                 break;
             case 19://Temple 4
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4_strange_stairs, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_19, (bool success) => { });
                 break;
             case 20:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4_let_them_fly, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_20, (bool success) => { });
                 break;
             case 21:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4_awaken_the_beast, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_21, (bool success) => { });
                 break;
             case 22:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4_upside_down, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_22, (bool success) => { });
                 break;
             case 23:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4_all_around_you, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_23, (bool success) => { });
                 break;
             case 24:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_4_trials_of_the_bat, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_24, (bool success) => { });
                 break;
             case 25://Temple 5
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_keep_on_trying, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_25, (bool success) => { });
                 break;
             case 26:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_curse_of_uncertainty, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_26, (bool success) => { });
                 break;
             case 27:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_levitation_panic, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_27, (bool success) => { });
                 break;
             case 28:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_monster_within, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_28, (bool success) => { });
                 break;
             case 29:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_enlightenment, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_29, (bool success) => { });
                 break;
             case 30:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_dancing_monkeys, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_30, (bool success) => { });
                 break;
             case 31:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_superb_roll, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_31, (bool success) => { });
                 break;
             case 32:
-                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_5_i_command_the_power, (bool success) => { });
+                PlayGamesPlatform.Instance.ReportScore(millisecond, GPGSIds.leaderboard_level_32, (bool success) => { });
                 break;
         }
     }
