@@ -1,0 +1,30 @@
+// Starts the game as the phone would: scene 0, then the frame loop for the seconds given.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Loaded " + scene.name);
+        Scenes.Register();
+        Engine.Start();
+        Engine.Run(seconds);
+
+        // What is on screen now
+        Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+        {
+            if (text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
+                Console.WriteLine("Text: " + text.text);
+        }
+
+        // Saves the prefs, so the next start continues this one
+        Application.Quit();
+    }
+}
