@@ -1,6 +1,7 @@
 // Starts the game as the phone would: scene 0, then the frame loop for the seconds given.
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -22,6 +23,14 @@ public static class Program
         {
             if (text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
                 Console.WriteLine("Text: " + text.text);
+        }
+
+        // What the level selection will show
+        if (GameManager.instance != null)
+        {
+            GameManager game = GameManager.instance;
+            Console.WriteLine("Coins: " + game.totalCoins + ", hearts: " + game.currentHearts + " / " + game.maximumHearts);
+            Console.WriteLine("Levels open: " + string.Join(" ", Enumerable.Range(0, game.levelUnlocked.Length).Where(i => game.levelUnlocked[i])));
         }
 
         // Saves the prefs, so the next start continues this one

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    // Where things stand in a level (y is the player's centre when on the ground).
+    // Spots in a level (y: the player's centre on the ground).
     public static readonly Vector3 PlayerStart = new Vector3(0, 0.5f, 0);
     public static readonly Vector3 ExitPosition = new Vector3(6, 0.5f, 6);
     public static readonly Vector3 InstructionPosition = new Vector3(3, 0.5f, 3);
@@ -14,7 +14,7 @@ public static class Scenes
     public static readonly Vector3 KillZonePosition = new Vector3(6, 0.5f, -6);
     public static readonly Vector3 OffGroundPosition = new Vector3(100, 0.5f, 100);
 
-    // Level mechanics, away from the path from the start to the exit.
+    // Level mechanics, away from the path to the exit.
     public static readonly Vector3 FallingRocksPosition = new Vector3(-12, 0.5f, -12);
     public static readonly Vector3 SpinningPathPosition = new Vector3(-6, 0.5f, -12);
     public static readonly Vector3 AddForcePosition = new Vector3(0, 0.5f, -12);
@@ -40,28 +40,24 @@ public static class Scenes
             Engine.AddScene("Scene_Level" + n + "_" + Seasons[(n - 1) / 8], () => BuildLevel(false));
     }
 
-    // ---- Helpers ----
-
     static GameObject Obj(string name, GameObject parent)
     {
-        GameObject go = new GameObject(name);
-        Attach(go, parent);
-        return go;
+        return Attach(new GameObject(name), parent);
     }
 
     static GameObject Ui(string name, GameObject parent)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        Attach(go, parent);
-        return go;
+        return Attach(new GameObject(name, typeof(RectTransform)), parent);
     }
 
-    static void Attach(GameObject go, GameObject parent)
+    static GameObject Attach(GameObject go, GameObject parent)
     {
-        if (parent == null)
-            return;
-        go.transform.SetParent(parent.transform);
-        go.transform.localPosition = Vector3.zero;
+        if (parent != null)
+        {
+            go.transform.SetParent(parent.transform);
+            go.transform.localPosition = Vector3.zero;
+        }
+        return go;
     }
 
     static Text Label(string name, GameObject parent, string text)
@@ -113,45 +109,38 @@ public static class Scenes
         return root;
     }
 
-    // ---- Prefabs ----
-
     static GameObject GameManagerPrefab()
     {
-        if (!gameManagerPrefab)
-        {
-            GameObject go = new GameObject("GameManager");
-            GameManager gm = go.AddComponent<GameManager>();
-            gm.levelUnlocked = new bool[33];
-            gm.quitCanvas = QuitPrefab();
-            gm.ratingCanvas = RatingPrefab();
-            gm.endGameCanvas = EndGamePrefab();
-            gm.videoRewardPrefab = VideoRewardPrefab();
-            gm.multipleCoinsAudioClip = Clip("coins");
-            gameManagerPrefab = Prefab(go);
-        }
-        return gameManagerPrefab;
+        if (gameManagerPrefab)
+            return gameManagerPrefab;
+        GameObject go = new GameObject("GameManager");
+        GameManager gm = go.AddComponent<GameManager>();
+        gm.levelUnlocked = new bool[33];
+        gm.quitCanvas = QuitPrefab();
+        gm.ratingCanvas = RatingPrefab();
+        gm.endGameCanvas = EndGamePrefab();
+        gm.videoRewardPrefab = VideoRewardPrefab();
+        gm.multipleCoinsAudioClip = Clip("coins");
+        return gameManagerPrefab = Prefab(go);
     }
 
     static GameObject AudioManagerPrefab()
     {
-        if (!audioManagerPrefab)
-        {
-            GameObject go = new GameObject("AudioManager");
-            AudioManager am = go.AddComponent<AudioManager>();
-            am.mainMenuMusic = Music(go, "MenuMusic");
-            am.springMusic = Music(go, "SpringMusic");
-            am.summerMusic = Music(go, "SummerMusic");
-            am.autumnMusic = Music(go, "AutumnMusic");
-            am.winterMusic = Music(go, "WinterMusic");
-            am.music = new AudioSource[] { am.mainMenuMusic, am.springMusic, am.summerMusic, am.autumnMusic, am.winterMusic };
-            am.sfxSource = Obj("Sfx", go).AddComponent<AudioSource>();
-            am.sfxSource2 = Obj("Sfx2", go).AddComponent<AudioSource>();
-            // Plays while enabled, like the music
-            am.runningSfx = Music(go, "Running");
-            am.buttonClickClip = Clip("click");
-            audioManagerPrefab = Prefab(go);
-        }
-        return audioManagerPrefab;
+        if (audioManagerPrefab)
+            return audioManagerPrefab;
+        GameObject go = new GameObject("AudioManager");
+        AudioManager am = go.AddComponent<AudioManager>();
+        am.mainMenuMusic = Music(go, "MenuMusic");
+        am.springMusic = Music(go, "SpringMusic");
+        am.summerMusic = Music(go, "SummerMusic");
+        am.autumnMusic = Music(go, "AutumnMusic");
+        am.winterMusic = Music(go, "WinterMusic");
+        am.music = new AudioSource[] { am.mainMenuMusic, am.springMusic, am.summerMusic, am.autumnMusic, am.winterMusic };
+        am.sfxSource = Obj("Sfx", go).AddComponent<AudioSource>();
+        am.sfxSource2 = Obj("Sfx2", go).AddComponent<AudioSource>();
+        am.runningSfx = Music(go, "Running");
+        am.buttonClickClip = Clip("click");
+        return audioManagerPrefab = Prefab(go);
     }
 
     // A source that plays when enabled; off at first.
@@ -166,59 +155,55 @@ public static class Scenes
 
     static GameObject AdsManagerPrefab()
     {
-        if (!adsManagerPrefab)
-        {
-            GameObject go = new GameObject("AdsManager");
-            go.AddComponent<AdsManager>();
-            adsManagerPrefab = Prefab(go);
-        }
-        return adsManagerPrefab;
+        if (adsManagerPrefab)
+            return adsManagerPrefab;
+        GameObject go = new GameObject("AdsManager");
+        go.AddComponent<AdsManager>();
+        return adsManagerPrefab = Prefab(go);
     }
 
     static GameObject StorePrefab()
     {
-        if (!storePrefab)
-        {
-            GameObject go = Ui("Store", null);
-            go.AddComponent<CanvasGroup>();
-            UIStore s = go.AddComponent<UIStore>();
-            s.activeTabSprite = new Sprite { name = "tab_active" };
-            s.inactiveTabSprite = new Sprite { name = "tab_inactive" };
-            s.pinkGetCoinsBtnSprite = new Sprite { name = "get_coins_pink" };
-            s.videoRewardPrefab = VideoRewardPrefab();
-            s.heartsRefillWarningPrefab = RefillWarningPrefab();
+        if (storePrefab)
+            return storePrefab;
+        GameObject go = Ui("Store", null);
+        go.AddComponent<CanvasGroup>();
+        UIStore s = go.AddComponent<UIStore>();
+        s.activeTabSprite = new Sprite { name = "tab_active" };
+        s.inactiveTabSprite = new Sprite { name = "tab_inactive" };
+        s.pinkGetCoinsBtnSprite = new Sprite { name = "get_coins_pink" };
+        s.videoRewardPrefab = VideoRewardPrefab();
+        s.heartsRefillWarningPrefab = RefillWarningPrefab();
 
-            s.curCoinsText = Label("CurCoins", go, "");
-            s.curHeartsText = Label("CurHearts", go, "");
-            s.coinsTab = ImageBtn("Tab_Coins", go, s.InitializeCoinsStore);
-            s.heartsCapacityTab = ImageBtn("Tab_HeartsCapacity", go, s.InitializeHeartsCapacityStore);
-            s.refillHeartsTab = ImageBtn("Tab_RefillHearts", go, s.InitializeRefillHeartsStore);
+        s.curCoinsText = Label("CurCoins", go, "");
+        s.curHeartsText = Label("CurHearts", go, "");
+        s.coinsTab = ImageBtn("Tab_Coins", go, s.InitializeCoinsStore);
+        s.heartsCapacityTab = ImageBtn("Tab_HeartsCapacity", go, s.InitializeHeartsCapacityStore);
+        s.refillHeartsTab = ImageBtn("Tab_RefillHearts", go, s.InitializeRefillHeartsStore);
 
-            // Coin packs are bought through the billing service
-            s.coinsStore = Ui("CoinsStore", go);
-            Item(s.coinsStore, "Pack1", out s.coinsPurchaseText1, out s.coinsPriceText1, () => IAPManager.instance.BuyCoinsPurchase1());
-            Item(s.coinsStore, "Pack2", out s.coinsPurchaseText2, out s.coinsPriceText2, () => IAPManager.instance.BuyCoinsPurchase2());
-            Item(s.coinsStore, "Pack3", out s.coinsPurchaseText3, out s.coinsPriceText3, () => IAPManager.instance.BuyCoinsPurchase3());
+        // Coin packs are bought through the billing service
+        s.coinsStore = Ui("CoinsStore", go);
+        Item(s.coinsStore, "Pack1", out s.coinsPurchaseText1, out s.coinsPriceText1, () => IAPManager.instance.BuyCoinsPurchase1());
+        Item(s.coinsStore, "Pack2", out s.coinsPurchaseText2, out s.coinsPriceText2, () => IAPManager.instance.BuyCoinsPurchase2());
+        Item(s.coinsStore, "Pack3", out s.coinsPurchaseText3, out s.coinsPriceText3, () => IAPManager.instance.BuyCoinsPurchase3());
 
-            // The store wires these buy buttons itself
-            s.heartsCapacityStore = Ui("HeartsCapacityStore", go);
-            s.buyHeartsCapacityButton1 = Item(s.heartsCapacityStore, "Capacity1", out s.heartsCapacityText1, out s.heartsCapacityPriceText1, null);
-            s.buyHeartsCapacityButton2 = Item(s.heartsCapacityStore, "Capacity2", out s.heartsCapacityText2, out s.heartsCapacityPriceText2, null);
-            s.buyHeartsCapacityButton3 = Item(s.heartsCapacityStore, "Capacity3", out s.heartsCapacityText3, out s.heartsCapacityPriceText3, null);
+        // The store wires these buy buttons itself
+        s.heartsCapacityStore = Ui("HeartsCapacityStore", go);
+        s.buyHeartsCapacityButton1 = Item(s.heartsCapacityStore, "Capacity1", out s.heartsCapacityText1, out s.heartsCapacityPriceText1, null);
+        s.buyHeartsCapacityButton2 = Item(s.heartsCapacityStore, "Capacity2", out s.heartsCapacityText2, out s.heartsCapacityPriceText2, null);
+        s.buyHeartsCapacityButton3 = Item(s.heartsCapacityStore, "Capacity3", out s.heartsCapacityText3, out s.heartsCapacityPriceText3, null);
 
-            s.refillHeartsStore = Ui("RefillHeartsStore", go);
-            s.refillHeartsHeader = Label("Header", s.refillHeartsStore, "REFILL HEARTS");
-            s.buyRefillHeartsButton1 = Item(s.refillHeartsStore, "Refill1", out s.refillHeartsText1, out s.refillHeartsPriceText1, null);
-            s.buyRefillHeartsButton2 = Item(s.refillHeartsStore, "Refill2", out s.refillHeartsText2, out s.refillHeartsPriceText2, null);
-            s.buyRefillHeartsButton3 = Item(s.refillHeartsStore, "Refill3", out s.refillHeartsText3, out s.refillHeartsPriceText3, null);
+        s.refillHeartsStore = Ui("RefillHeartsStore", go);
+        s.refillHeartsHeader = Label("Header", s.refillHeartsStore, "REFILL HEARTS");
+        s.buyRefillHeartsButton1 = Item(s.refillHeartsStore, "Refill1", out s.refillHeartsText1, out s.refillHeartsPriceText1, null);
+        s.buyRefillHeartsButton2 = Item(s.refillHeartsStore, "Refill2", out s.refillHeartsText2, out s.refillHeartsPriceText2, null);
+        s.buyRefillHeartsButton3 = Item(s.refillHeartsStore, "Refill3", out s.refillHeartsText3, out s.refillHeartsPriceText3, null);
 
-            GameObject getCoins = ImageBtn("Button_GetMoreCoins", go, null);
-            s.getMoreCoinsButton = getCoins.GetComponent<Button>();
-            s.getMoreCoinsTimerText = Label("Timer", getCoins, "");
-            Btn("Button_Close", go, s.ClosePopup);
-            storePrefab = Prefab(go);
-        }
-        return storePrefab;
+        GameObject getCoins = ImageBtn("Button_GetMoreCoins", go, null);
+        s.getMoreCoinsButton = getCoins.GetComponent<Button>();
+        s.getMoreCoinsTimerText = Label("Timer", getCoins, "");
+        Btn("Button_CloseStore", go, s.ClosePopup);
+        return storePrefab = Prefab(go);
     }
 
     // One store row: amount, price and its buy button.
@@ -227,167 +212,137 @@ public static class Scenes
         GameObject row = Ui(name, panel);
         amount = Label("Amount", row, "");
         price = Label("Price", row, "");
-        return Btn("Button_Buy", row, buy);
+        return Btn("Button_Buy" + name, row, buy);
     }
 
     static GameObject QuitPrefab()
     {
-        if (!quitPrefab)
-        {
-            GameObject go = Ui("QuitCanvas", null);
-            UIQuit q = go.AddComponent<UIQuit>();
-            Label("Question", go, "Do you want to quit?");
-            Btn("Button_Yes", go, q.QuitGame);
-            Btn("Button_No", go, q.CloseQuitCanvas);
-            quitPrefab = Prefab(go);
-        }
-        return quitPrefab;
+        if (quitPrefab)
+            return quitPrefab;
+        GameObject go = Ui("QuitCanvas", null);
+        UIQuit q = go.AddComponent<UIQuit>();
+        Btn("Button_Yes", go, q.QuitGame);
+        Btn("Button_No", go, q.CloseQuitCanvas);
+        return quitPrefab = Prefab(go);
     }
 
     static GameObject RatingPrefab()
     {
-        if (!ratingPrefab)
-        {
-            GameObject go = Ui("RatingCanvas", null);
-            UIRating r = go.AddComponent<UIRating>();
-            Label("Question", go, "Enjoying the game? Rate it!");
-            Btn("Button_Rate", go, r.RateGame);
-            Btn("Button_Close", go, r.DestroyObject);
-            ratingPrefab = Prefab(go);
-        }
-        return ratingPrefab;
+        if (ratingPrefab)
+            return ratingPrefab;
+        GameObject go = Ui("RatingCanvas", null);
+        UIRating r = go.AddComponent<UIRating>();
+        Btn("Button_Rate", go, r.RateGame);
+        Btn("Button_CloseRating", go, r.DestroyObject);
+        return ratingPrefab = Prefab(go);
     }
 
     static GameObject EndGamePrefab()
     {
-        if (!endGamePrefab)
-        {
-            GameObject go = Ui("EndGameCanvas", null);
-            UIRating r = go.AddComponent<UIRating>();
-            go.AddComponent<Canvas>();
-            Label("Message", go, "You escaped every level!");
-            Btn("Button_Rate", go, r.RateGame);
-            Btn("Button_Close", go, r.DestroyObject);
-            go.AddComponent<EffectsWaves>().waveArray = Elements(go, "Wave", 6, false);
-            go.AddComponent<EffectsStylizedWaterFX>().effectArray = Elements(go, "Water", 6, false);
-            go.AddComponent<EffectsWind>().windArray = Elements(go, "Wind", 3, true);
-            endGamePrefab = Prefab(go);
-        }
-        return endGamePrefab;
+        if (endGamePrefab)
+            return endGamePrefab;
+        GameObject go = Ui("EndGameCanvas", null);
+        UIRating r = go.AddComponent<UIRating>();
+        go.AddComponent<Canvas>();
+        Btn("Button_Rate", go, r.RateGame);
+        Btn("Button_CloseEndGame", go, r.DestroyObject);
+        go.AddComponent<EffectsWaves>().waveArray = Elements(go, "Wave", 6, false);
+        go.AddComponent<EffectsStylizedWaterFX>().effectArray = Elements(go, "Water", 6, false);
+        go.AddComponent<EffectsWind>().windArray = Elements(go, "Wind", 3, true);
+        return endGamePrefab = Prefab(go);
     }
 
-    // Inactive effect elements: particles, or UI rects for the wind.
+    // Inactive effect elements: particles that turn themselves off when played out (the
+    // spawners pick again until one is off), or rects for the wind.
     static GameObject[] Elements(GameObject parent, string name, int count, bool rect)
     {
         GameObject[] elements = new GameObject[count];
         for (int i = 0; i < count; i++)
         {
-            GameObject e;
             if (rect)
             {
-                e = Ui(name + i, parent);
-                e.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
+                elements[i] = Ui(name + i, parent);
+                elements[i].GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
             }
             else
             {
-                e = Obj(name + i, parent);
-                e.AddComponent<ParticleSystem>();
+                ParticleSystem particles = Particle(name + i, parent);
+                ParticleSystem.MainModule main = particles.main;
+                main.duration = 0.5f;
+                main.stopAction = ParticleSystemStopAction.Disable;
+                elements[i] = particles.gameObject;
             }
-            e.SetActive(false);
-            elements[i] = e;
+            elements[i].SetActive(false);
         }
         return elements;
     }
 
     static GameObject VideoRewardPrefab()
     {
-        if (!videoRewardPrefab)
-        {
-            GameObject go = Ui("VideoRewardCanvas", null);
-            UIVideoReward v = go.AddComponent<UIVideoReward>();
-            Label("Title", go, "You earned coins");
-            v.coinsAddedText = Label("CoinsAdded", go, "");
-            Btn("Button_Close", go, v.ClosePopup);
-            videoRewardPrefab = Prefab(go);
-        }
-        return videoRewardPrefab;
+        if (videoRewardPrefab)
+            return videoRewardPrefab;
+        GameObject go = Ui("VideoRewardCanvas", null);
+        UIVideoReward v = go.AddComponent<UIVideoReward>();
+        v.coinsAddedText = Label("CoinsAdded", go, "");
+        Btn("Button_CloseVideoReward", go, v.ClosePopup);
+        return videoRewardPrefab = Prefab(go);
     }
 
     static GameObject UnlockPrefab()
     {
-        if (!unlockPrefab)
-        {
-            GameObject go = Ui("UnlockLevelCanvas", null);
-            UIUnlockLevel u = go.AddComponent<UIUnlockLevel>();
-            u.coinText = Label("Coins", go, "");
-            u.yesButton = Btn("Button_Yes", go, u.UnlockLevel).gameObject;
-            u.yesButton.SetActive(false);
-            u.notEnoughCoinsButton = Btn("Button_NotEnoughCoins", go, u.NotEnoughCoins).gameObject;
-            u.notEnoughCoinsButton.SetActive(false);
-            Btn("Button_Close", go, u.ClosePopup);
-            unlockPrefab = Prefab(go);
-        }
-        return unlockPrefab;
+        if (unlockPrefab)
+            return unlockPrefab;
+        GameObject go = Ui("UnlockLevelCanvas", null);
+        UIUnlockLevel u = go.AddComponent<UIUnlockLevel>();
+        u.coinText = Label("Coins", go, "");
+        u.yesButton = Btn("Button_Unlock", go, u.UnlockLevel).gameObject;
+        u.yesButton.SetActive(false);
+        u.notEnoughCoinsButton = Btn("Button_NotEnoughCoins", go, u.NotEnoughCoins).gameObject;
+        u.notEnoughCoinsButton.SetActive(false);
+        Btn("Button_CloseUnlock", go, u.ClosePopup);
+        return unlockPrefab = Prefab(go);
     }
 
     static GameObject RefillWarningPrefab()
     {
-        if (!refillWarningPrefab)
-        {
-            GameObject go = Ui("HeartsRefillWarningCanvas", null);
-            UIHeartsRefillWarning w = go.AddComponent<UIHeartsRefillWarning>();
-            w.warningText = Label("Warning", go, "");
-            // Its listener is added by the popup
-            w.sureButton = Btn("Button_Sure", go, null).gameObject;
-            w.noThanksButton = Btn("Button_NoThanks", go, w.ClosePopup).gameObject;
-            Label("Text", w.noThanksButton, "NO THANKS");
-            refillWarningPrefab = Prefab(go);
-        }
-        return refillWarningPrefab;
+        if (refillWarningPrefab)
+            return refillWarningPrefab;
+        GameObject go = Ui("HeartsRefillWarningCanvas", null);
+        UIHeartsRefillWarning w = go.AddComponent<UIHeartsRefillWarning>();
+        w.warningText = Label("Warning", go, "");
+        // Its listener is added by the popup
+        w.sureButton = Btn("Button_Sure", go, null).gameObject;
+        w.noThanksButton = Btn("Button_NoThanks", go, w.ClosePopup).gameObject;
+        Label("Text", w.noThanksButton, "NO THANKS");
+        return refillWarningPrefab = Prefab(go);
     }
 
     static GameObject FeedbackPrefab()
     {
-        if (!feedbackPrefab)
-        {
-            GameObject go = Ui("FeedbackCanvas", null);
-            UIFeedback f = go.AddComponent<UIFeedback>();
-            f.feedbackText = Label("Message", go, "");
-            Btn("Button_Close", go, f.ClosePopup);
-            feedbackPrefab = Prefab(go);
-        }
-        return feedbackPrefab;
+        if (feedbackPrefab)
+            return feedbackPrefab;
+        GameObject go = Ui("FeedbackCanvas", null);
+        UIFeedback f = go.AddComponent<UIFeedback>();
+        f.feedbackText = Label("Message", go, "");
+        Btn("Button_CloseFeedback", go, f.ClosePopup);
+        return feedbackPrefab = Prefab(go);
     }
 
-    static GameObject LoadingPrefab()
+    // Loading sign and minus heart: a Text alone.
+    static GameObject LabelPrefab(ref GameObject cache, string name, string text)
     {
-        if (!loadingPrefab)
-            loadingPrefab = Prefab(Label("Loading", null, "Loading...").gameObject);
-        return loadingPrefab;
+        if (!cache)
+            cache = Prefab(Label(name, null, text).gameObject);
+        return cache;
     }
 
-    static GameObject MinusHeartPrefab()
+    // Death and exit particles.
+    static GameObject ParticlePrefab(ref GameObject cache, string name)
     {
-        if (!minusHeartPrefab)
-            minusHeartPrefab = Prefab(Label("MinusHeart", null, "-1").gameObject);
-        return minusHeartPrefab;
+        if (!cache)
+            cache = Prefab(Particle(name, null).gameObject);
+        return cache;
     }
-
-    static GameObject DeathParticlePrefab()
-    {
-        if (!deathParticlePrefab)
-            deathParticlePrefab = Prefab(Particle("DeathParticle", null).gameObject);
-        return deathParticlePrefab;
-    }
-
-    static GameObject ExitParticlePrefab()
-    {
-        if (!exitParticlePrefab)
-            exitParticlePrefab = Prefab(Particle("ExitParticle", null).gameObject);
-        return exitParticlePrefab;
-    }
-
-    // ---- Scenes ----
 
     static void BuildLogo()
     {
@@ -397,13 +352,13 @@ public static class Scenes
         Obj("Logo", null).AddComponent<GameLogoAuto>().blackCanvas = black;
     }
 
-    // The camera comes first: its GameLoader makes the managers the other objects use in Awake.
+    // Made first: its GameLoader makes the managers that other Awakes use.
     static GameLoader MakeCamera()
     {
         GameObject gm = GameManagerPrefab();
         GameObject am = AudioManagerPrefab();
         GameObject ads = AdsManagerPrefab();
-        GameObject minus = MinusHeartPrefab();
+        GameObject minus = LabelPrefab(ref minusHeartPrefab, "MinusHeart", "-1");
 
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
@@ -442,7 +397,7 @@ public static class Scenes
         ui.soundSlider = Ui("Slider_Sound", options).AddComponent<Slider>();
         ui.removeAdsButton = Btn("Button_RemoveAds", options, () => IAPManager.instance.BuyRemoveBannerAds()).gameObject;
         ui.restorePurchaseButton = Btn("Button_RestorePurchases", options, () => IAPManager.instance.RestorePurchases()).gameObject;
-        Btn("Button_Close", options, ui.CloseOptionsPanel);
+        Btn("Button_CloseOptions", options, ui.CloseOptionsPanel);
 
         // Level selection: inactive until opened
         GameObject select = Ui("LevelSelectionCanvas", null);
@@ -469,7 +424,7 @@ public static class Scenes
 
         IAPManager iap = Obj("IAPManager", null).AddComponent<IAPManager>();
         iap.feedbackPrefab = FeedbackPrefab();
-        iap.loadingPrefab = LoadingPrefab();
+        iap.loadingPrefab = LabelPrefab(ref loadingPrefab, "Loading", "Loading...");
         Obj("SocialLogin", null).AddComponent<SocialLogin>();
     }
 
@@ -516,7 +471,7 @@ public static class Scenes
         BoxCollider gate = Box("ExitGate", level, ExitPosition, new Vector3(2, 2, 2), true);
         TriggerLevelExit exit = gate.gameObject.AddComponent<TriggerLevelExit>();
         exit.exitCollider = gate;
-        exit.prefabExitParticle = ExitParticlePrefab();
+        exit.prefabExitParticle = ParticlePrefab(ref exitParticlePrefab, "ExitParticle");
         exit.sound = Clip("exit");
         EffectsLevelExitStartColor gateColour = gate.gameObject.AddComponent<EffectsLevelExitStartColor>();
         gateColour.v1 = Particle("V1", gate.gameObject);
@@ -534,12 +489,10 @@ public static class Scenes
         collect.clip = Clip("coin");
 
         TriggerKillPlayer kill = Box("KillZone", level, KillZonePosition, new Vector3(2, 2, 2), true).gameObject.AddComponent<TriggerKillPlayer>();
-        kill.prefabDeathParticle = DeathParticlePrefab();
+        kill.prefabDeathParticle = ParticlePrefab(ref deathParticlePrefab, "DeathParticle");
         kill.sound = Clip("lose");
 
-        GameObject effects = Obj("Effects", null);
-        effects.tag = "Effects";
-        effects.AddComponent<ParticleSystem>();
+        Particle("Effects", null).gameObject.tag = "Effects";
         Obj("GameLevelTracker", null).AddComponent<GameLevelTracker>();
 
         // GUI: timer and coins
@@ -553,12 +506,11 @@ public static class Scenes
         UIFadingCanvas introFade = intro.AddComponent<UIFadingCanvas>();
         Text levelNumber = Label("LevelNumber", intro, "");
         Text levelName = Label("LevelName", intro, "");
-        GameObject miniHeart = Label("MiniMinusHeart", intro, "-1").gameObject;
+        GameObject miniHeart = Ui("MiniMinusHeart", intro);
 
-        GameObject prompt = Label("StartPrompt", null, "Touch the joystick to start").gameObject;
+        GameObject prompt = Label("StartPrompt", null, "Touch to start").gameObject;
 
         GameObject pausePanel = Ui("PausePanel", null);
-        Label("Title", pausePanel, "PAUSED");
         Btn("Button_Resume", pausePanel, () =>
         {
             GameManager.instance.ResumeGame();
@@ -634,7 +586,7 @@ public static class Scenes
         BuildMechanics(level);
     }
 
-    // Level 0's story; made after UIGame, so the story hides the intro after UIGame's Start.
+    // Level 0's story, made after UIGame: its Start hides the intro UIGame starts.
     static void BuildStory(GameObject cam, GameObject player, GameObject shadow, GameObject level, GameObject gui,
         GameObject intro, GameObject prompt, GameObject controls, GameObject timer, GameObject coins)
     {
@@ -643,7 +595,7 @@ public static class Scenes
         black.AddComponent<UIFadingCanvas>();
 
         GameObject storyCanvas = Ui("StoryCanvas", null);
-        GameObject top = Label("StoryTextTop", storyCanvas, "Far in the frozen north, an egg hatched.").gameObject;
+        GameObject top = Label("StoryTextTop", storyCanvas, "An egg hatched in the cold north.").gameObject;
         top.SetActive(false);
         GameObject bottom = Label("StoryTextBottom", storyCanvas, "The little one wants out.").gameObject;
         bottom.SetActive(false);
@@ -655,8 +607,7 @@ public static class Scenes
         GameStory gs = story.AddComponent<GameStory>();
 
         GameObject exitPanel = Ui("PanelInstructionExit", null);
-        Label("Text", exitPanel, "Stand in the gate to escape");
-        Btn("Button_Close", exitPanel, gs.CloseExitInstructions);
+        Btn("Button_CloseExitInstructions", exitPanel, gs.CloseExitInstructions);
         exitPanel.SetActive(false);
 
         GameObject nest = Obj("Nest", null);
@@ -692,10 +643,10 @@ public static class Scenes
     {
         Vector3 zone = new Vector3(2, 2, 2);
 
-        // Falling rock: a killing trigger that the script resets in cycles
+        // Falling rock: a killing trigger the script resets in cycles
         GameObject rock = Box("FallingRock", level, FallingRocksPosition, Vector3.one, true).gameObject;
         rock.AddComponent<Rigidbody>();
-        rock.AddComponent<TriggerKillPlayer>().prefabDeathParticle = DeathParticlePrefab();
+        rock.AddComponent<TriggerKillPlayer>().prefabDeathParticle = ParticlePrefab(ref deathParticlePrefab, "DeathParticle");
         rock.AddComponent<MechanicsFallingRocks01>();
 
         GameObject spin = Obj("SpinningPath", level);
@@ -720,12 +671,11 @@ public static class Scenes
         animate.animParam = "open";
         animate.boolValue = true;
 
-        GameObject delayed = Obj("ActivateDelay", level);
-        GameObjectActivateDelay delay = delayed.AddComponent<GameObjectActivateDelay>();
+        GameObjectActivateDelay delay = Obj("ActivateDelay", level).AddComponent<GameObjectActivateDelay>();
         delay.delay = 1;
-        delay.targetGameObjects = new GameObject[] { Obj("DelayedA", delayed), Obj("DelayedB", delayed) };
-        delay.targetGameObjects[0].SetActive(false);
-        delay.targetGameObjects[1].SetActive(false);
+        delay.targetGameObjects = new GameObject[] { Obj("DelayedA", level), Obj("DelayedB", level) };
+        foreach (GameObject target in delay.targetGameObjects)
+            target.SetActive(false);
 
         Obj("Deactivatable", level).AddComponent<GameObjectDeactivate>();
         Obj("DeactivateParent", Obj("DeactivateParentHolder", level)).AddComponent<GameObjectDeactivateParent>();

@@ -559,7 +559,7 @@ namespace UnityEngine
 
         /// <summary>
         /// For tests: everything destroyed; scenes, time, input, the prefs in memory and the
-        /// outside services' stand-ins cleared.
+        /// outside services' stand-ins cleared (not the phone's notifications: they outlive the app).
         /// </summary>
         public static void Reset()
         {
@@ -592,7 +592,6 @@ namespace UnityEngine
             UnityEngine.Purchasing.UnityPurchasing.ResetStandIn();
             GooglePlayGames.PlayGamesPlatform.ResetStandIn();
             AdinCube.ResetStandIn();
-            LocalNotification.ResetStandIn();
             ZPlayerPrefs.ResetStandIn();
         }
 
@@ -670,6 +669,9 @@ namespace UnityEngine
             SendToStarted("Update");
             RunInvokes();
             RunCoroutines();
+            foreach (GameObject g in SceneObjects().Where(g => g.activeInHierarchy).ToList())
+                foreach (ParticleSystem particles in g.components.OfType<ParticleSystem>().ToList())
+                    particles.Tick();
             SendToStarted("LateUpdate");
 
             while (toDestroy.Count > 0)
@@ -764,6 +766,8 @@ namespace UnityEngine
 
         static void AwakeAndEnable(Component c)
         {
+            if (c is ParticleSystem particles)
+                particles.Play();
             if (!(c is Behaviour b) || b.destroyed)
                 return;
             if (!b.awoken)

@@ -305,11 +305,43 @@ namespace UnityEngine
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
     }
 
+    public enum ParticleSystemStopAction
+    {
+        None,
+        Disable,
+        Destroy
+    }
+
+    /// <summary>
+    /// Plays from the moment its object turns active, for main.duration seconds of scaled time;
+    /// then its stop action may turn the object off or destroy it, as Unity does.
+    /// </summary>
     public class ParticleSystem : Component
     {
         internal MinMaxGradient startColor = new MinMaxGradient(Color.white);
+        internal float duration = 5f;
+        internal ParticleSystemStopAction stopAction;
+        [NonSerialized] double playedAt = -1;
 
         public MainModule main { get { return new MainModule(this); } }
+
+        public bool isPlaying { get { return playedAt >= 0 && gameObject.activeInHierarchy; } }
+
+        internal void Play()
+        {
+            playedAt = Time.timeAsDouble;
+        }
+
+        internal void Tick()
+        {
+            if (playedAt < 0 || Time.timeAsDouble < playedAt + duration)
+                return;
+            playedAt = -1;
+            if (stopAction == ParticleSystemStopAction.Disable)
+                gameObject.SetActive(false);
+            else if (stopAction == ParticleSystemStopAction.Destroy)
+                Destroy(gameObject);
+        }
 
         /// <summary>
         /// A struct whose setters write through to its particle system, as in Unity.
@@ -327,6 +359,18 @@ namespace UnityEngine
             {
                 get { return system.startColor; }
                 set { system.startColor = value; }
+            }
+
+            public float duration
+            {
+                get { return system.duration; }
+                set { system.duration = value; }
+            }
+
+            public ParticleSystemStopAction stopAction
+            {
+                get { return system.stopAction; }
+                set { system.stopAction = value; }
             }
         }
 

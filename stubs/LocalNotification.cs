@@ -32,9 +32,4 @@ public static class LocalNotification
     {
         pending.Remove(id);
     }
-
-    internal static void ResetStandIn()
-    {
-        pending.Clear();
-    }
 }

@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 1 (launch), the start command's scenes, and the engine loop running a script.
+/// </summary>
+public class LaunchTests : GameTest
+{
+    [Fact]
+    public void GameTimerCountsOverTheLoopAndStops()
+    {
+        Engine.AddScene("Timer", () =>
+        {
+            GameObject go = new GameObject("Timer");
+            go.AddComponent<Text>();
+            go.AddComponent<GameTimer>();
+        });
+        SceneManager.LoadScene("Timer");
+        Engine.Run(0.5f);
+        GameTimer timer = Find<GameTimer>();
+
+        timer.StartTimer();
+        Engine.Run(61.5f);
+        Assert.Matches(@"^01:01\.(49|50)$", timer.curTimeDisplay.text);
+        timer.StopTimer();
+        string stopped = timer.curTimeDisplay.text;
+        Engine.Run(1f);
+        Assert.Equal(stopped, timer.curTimeDisplay.text);
+    }
+
+    [Fact]
+    public void FirstLaunchGoesToTheTutorialAndLaterOnesToTheMainMenu()
+    {
+        Engine.Start();
+        Assert.Equal("Scene_Logo", ActiveScene);
+        Engine.Run(2.5f);
+        Assert.Equal("Scene_Logo", ActiveScene);
+        Engine.Run(1.5f);
+        Assert.Equal("Scene_Level0_Winter", ActiveScene);
+        GameManager first = Game;
+        Assert.NotNull(first);
+        Assert.NotNull(AudioManager.instance);
+        Assert.NotNull(AdsManager.instance);
+
+        // The managers are made once and survive the next load.
+        SceneManager.LoadScene("Scene_MainMenu");
+        Engine.Run(0.1f);
+        Assert.Same(first, Game);
+        Assert.Single(Object.FindObjectsOfType<GameManager>());
+        Assert.Single(Object.FindObjectsOfType<AudioManager>());
+        Assert.Single(Object.FindObjectsOfType<AdsManager>());
+        Application.Quit();
+
+        NewProcess();
+        Engine.Start();
+        Engine.Run(4f);
+        Assert.Equal("Scene_MainMenu", ActiveScene);
+    }
+}
