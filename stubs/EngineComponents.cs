@@ -270,8 +270,13 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playing && !paused && isActiveAndEnabled; } }
 
+        /// <summary>
+        /// Without a clip nothing plays.
+        /// </summary>
         public void Play()
         {
+            if (clip == null)
+                return;
             playing = true;
             paused = false;
         }
