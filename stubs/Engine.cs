@@ -281,12 +281,6 @@ namespace UnityEngine
             set { localPos = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return localRot; }
-            set { localRot = value; }
-        }
-
         public Vector3 position
         {
             get { return parentTransform is null ? localPos : parentTransform.rotation * localPos + parentTransform.position; }
@@ -389,11 +383,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutines(this, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, null);
         }
 
         public void Invoke(string methodName, float time)

@@ -44,9 +44,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Escape = 27,
-        Space = 32,
-        Return = 13
+        Escape = 27
     }
 
     public static class Input
@@ -63,17 +61,14 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
     public enum RuntimePlatform
     {
         OSXPlayer = 1,
-        WindowsPlayer = 2,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public static class Application
@@ -281,7 +276,6 @@ namespace UnityEngine
             paused = false;
         }
 
-        public void Stop() { playing = false; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
 
@@ -329,8 +323,6 @@ namespace UnityEngine
         [NonSerialized] double playedAt = -1;
 
         public MainModule main { get { return new MainModule(this); } }
-
-        public bool isPlaying { get { return playedAt >= 0 && gameObject.activeInHierarchy; } }
 
         internal void Play()
         {
