@@ -21,7 +21,7 @@ public static class Program
         Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
+            if (text.enabled && !string.IsNullOrEmpty(text.text) && Visible(text))
                 Console.WriteLine("Text: " + text.text);
         }
 
@@ -35,5 +35,19 @@ public static class Program
 
         // Saves the prefs, so the next start continues this one
         Application.Quit();
+    }
+
+    // Not faded out, by itself or by a CanvasGroup above it.
+    static bool Visible(Text text)
+    {
+        if (text.canvasRenderer.GetAlpha() < 0.05f)
+            return false;
+        for (Transform t = text.transform; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha < 0.05f)
+                return false;
+        }
+        return true;
     }
 }
