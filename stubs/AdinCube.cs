@@ -46,9 +46,9 @@ public static class AdinCube
 
     public static class Banner
     {
-        public enum Size { BANNER_320X50, LEADERBOARD_728X90, MEDIUM_RECTANGLE_300X250 }
+        public enum Size { LEADERBOARD_728X90 }
 
-        public enum Position { TOP_CENTER, BOTTOM_CENTER }
+        public enum Position { BOTTOM_CENTER }
 
         public static bool shown { get; internal set; }
 

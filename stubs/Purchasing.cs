@@ -4,167 +4,175 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine.Purchasing;
-
-public enum ProductType { Consumable, NonConsumable, Subscription }
-
-public enum PurchaseProcessingResult { Complete, Pending }
-
-public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-
-public enum PurchaseFailureReason
+namespace UnityEngine.Purchasing
 {
-    PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
-    PaymentDeclined, DuplicateTransaction, Unknown
-}
+    public enum ProductType { Consumable, NonConsumable, Subscription }
 
-public interface IStoreListener
-{
-    void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-    void OnInitializeFailed(InitializationFailureReason error);
-    PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
-    void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
-}
+    public enum PurchaseProcessingResult { Complete, Pending }
 
-public interface IStoreController
-{
-    ProductCollection products { get; }
-    void InitiatePurchase(Product product);
-}
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
-public interface IStoreExtension
-{
-}
-
-public interface IExtensionProvider
-{
-    T GetExtension<T>() where T : IStoreExtension;
-}
-
-public interface IAppleExtensions : IStoreExtension
-{
-    void RestoreTransactions(Action<bool> callback);
-}
-
-public interface IPurchasingModule
-{
-}
-
-public class StandardPurchasingModule : IPurchasingModule
-{
-    public static StandardPurchasingModule Instance()
+    public enum PurchaseFailureReason
     {
-        return new StandardPurchasingModule();
-    }
-}
-
-public class ProductDefinition
-{
-    public readonly string id;
-    public readonly string storeSpecificId;
-
-    internal ProductDefinition(string id)
-    {
-        this.id = id;
-        storeSpecificId = id;
-    }
-}
-
-public class Product
-{
-    public readonly ProductDefinition definition;
-    public readonly bool availableToPurchase = true;
-
-    internal Product(string id)
-    {
-        definition = new ProductDefinition(id);
-    }
-}
-
-public class ProductCollection
-{
-    internal readonly List<Product> all = new List<Product>();
-
-    public Product WithID(string id)
-    {
-        return all.Find(p => p.definition.id == id);
-    }
-}
-
-public class PurchaseEventArgs
-{
-    public readonly Product purchasedProduct;
-
-    internal PurchaseEventArgs(Product product)
-    {
-        purchasedProduct = product;
-    }
-}
-
-public class ConfigurationBuilder
-{
-    internal readonly ProductCollection products = new ProductCollection();
-
-    public static ConfigurationBuilder Instance(IPurchasingModule module)
-    {
-        return new ConfigurationBuilder();
+        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
+        PaymentDeclined, DuplicateTransaction, Unknown
     }
 
-    public void AddProduct(string id, ProductType type)
+    public interface IStoreListener
     {
-        products.all.Add(new Product(id));
-    }
-}
-
-public static class UnityPurchasing
-{
-    internal static bool nextPurchaseApproved;
-
-    public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
-    {
-        StandInStore store = new StandInStore(listener, builder.products);
-        listener.OnInitialized(store, store);
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
 
-    // For tests only: the next InitiatePurchase is paid (ProcessPurchase) instead of declined.
-    // No start, setting or example calls it.
-    public static void ApproveNextPurchase()
+    public interface IStoreController
     {
-        nextPurchaseApproved = true;
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
     }
 
-    internal static void ResetStandIn()
+    public interface IStoreExtension
     {
-        nextPurchaseApproved = false;
     }
-}
 
-internal class StandInStore(IStoreListener listener, ProductCollection products)
-    : IStoreController, IExtensionProvider, IAppleExtensions
-{
-    public ProductCollection products { get; } = products;
-
-    public void InitiatePurchase(Product product)
+    public interface IExtensionProvider
     {
-        bool paid = UnityPurchasing.nextPurchaseApproved;
-        UnityPurchasing.nextPurchaseApproved = false;
-        if (paid)
+        T GetExtension<T>() where T : IStoreExtension;
+    }
+
+    public interface IAppleExtensions : IStoreExtension
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+
+    public interface IPurchasingModule
+    {
+    }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance()
         {
-            listener.ProcessPurchase(new PurchaseEventArgs(product));
-        }
-        else
-        {
-            listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            return new StandardPurchasingModule();
         }
     }
 
-    public T GetExtension<T>() where T : IStoreExtension
+    public class ProductDefinition
     {
-        return this is T found ? found : default(T);
+        public readonly string id;
+        public readonly string storeSpecificId;
+
+        internal ProductDefinition(string id)
+        {
+            this.id = id;
+            storeSpecificId = id;
+        }
     }
 
-    public void RestoreTransactions(Action<bool> callback)
+    public class Product
     {
-        callback(false);
+        public readonly ProductDefinition definition;
+        public readonly bool availableToPurchase = true;
+
+        internal Product(string id)
+        {
+            definition = new ProductDefinition(id);
+        }
+    }
+
+    public class ProductCollection
+    {
+        internal readonly List<Product> all = new List<Product>();
+
+        public Product WithID(string id)
+        {
+            return all.Find(p => p.definition.id == id);
+        }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public readonly Product purchasedProduct;
+
+        internal PurchaseEventArgs(Product product)
+        {
+            purchasedProduct = product;
+        }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly ProductCollection products = new ProductCollection();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public void AddProduct(string id, ProductType type)
+        {
+            products.all.Add(new Product(id));
+        }
+    }
+
+    public static class UnityPurchasing
+    {
+        internal static bool nextPurchaseApproved;
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            StandInStore store = new StandInStore(listener, builder.products);
+            listener.OnInitialized(store, store);
+        }
+
+        // For tests only: the next InitiatePurchase is paid (ProcessPurchase) instead of declined.
+        // No start, setting or example calls it.
+        public static void ApproveNextPurchase()
+        {
+            nextPurchaseApproved = true;
+        }
+
+        internal static void ResetStandIn()
+        {
+            nextPurchaseApproved = false;
+        }
+    }
+
+    internal class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
+    {
+        readonly IStoreListener listener;
+
+        public ProductCollection products { get; }
+
+        public StandInStore(IStoreListener listener, ProductCollection products)
+        {
+            this.listener = listener;
+            this.products = products;
+        }
+
+        public void InitiatePurchase(Product product)
+        {
+            bool paid = UnityPurchasing.nextPurchaseApproved;
+            UnityPurchasing.nextPurchaseApproved = false;
+            if (paid)
+            {
+                listener.ProcessPurchase(new PurchaseEventArgs(product));
+            }
+            else
+            {
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            }
+        }
+
+        public T GetExtension<T>() where T : IStoreExtension
+        {
+            return this is T found ? found : default(T);
+        }
+
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            callback(false);
+        }
     }
 }
