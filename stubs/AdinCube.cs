@@ -1,23 +1,18 @@
-// Stand-in for AdinCube, the ad service of src/AdsManager.cs. The service is not rebuilt: consent and app key are kept;
-// Rewarded.Fetch makes an ad ready (it stays ready), Show raises OnAdCompleted; Banner keeps whether it shows.
-// Left out: networking, ad content, loading time and no-fill, other ad events, banner size and position.
+// Stand-in for AdinCube, the ad service of src/AdsManager.cs. The service is not rebuilt: consent and app key are
+// accepted and dropped; Rewarded.Fetch makes an ad ready (it stays ready), Show raises OnAdCompleted; Banner keeps
+// whether it shows. Left out: networking, ad content, loading time and no-fill, other ad events, banner size and position.
 using System;
 
 public static class AdinCube
 {
-    public static bool consentAsked { get; private set; }
-    public static string androidAppKey { get; private set; }
-
     public static void SetAndroidAppKey(string key)
     {
-        androidAppKey = key;
     }
 
     public static class UserConsent
     {
         public static void Ask()
         {
-            consentAsked = true;
         }
     }
 
@@ -65,8 +60,6 @@ public static class AdinCube
 
     internal static void ResetStandIn()
     {
-        consentAsked = false;
-        androidAppKey = null;
         Rewarded.ready = false;
         Banner.shown = false;
         AdinCubeRewardedEventManager.ClearHandlers();

@@ -195,12 +195,6 @@ namespace UnityEngine
             return this.tag == tag;
         }
 
-        public void SendMessage(string methodName)
-        {
-            foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
-                Engine.Send(mb, methodName);
-        }
-
         public static GameObject Find(string name)
         {
             return Engine.SceneObjects().FirstOrDefault(g => g.objectName == name && g.activeInHierarchy);
@@ -229,7 +223,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
     }
 
     /// <summary>
@@ -391,16 +384,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvoke(this, methodName);
         }
     }
 
@@ -971,11 +954,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
         {
             invokes.Add(new InvokeEntry { owner = owner, methodName = methodName, time = Time.timeAsDouble + time, repeatRate = repeatRate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            invokes.RemoveAll(i => i.owner == owner && (methodName == null || i.methodName == methodName));
         }
 
         /// <summary>

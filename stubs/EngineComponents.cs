@@ -16,7 +16,6 @@ namespace UnityEngine
         static double now;
 
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)now; } }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -26,7 +25,6 @@ namespace UnityEngine
         internal static void Advance(float realDelta)
         {
             frameCount++;
-            unscaledDeltaTime = realDelta;
             deltaTime = realDelta * timeScale;
             now += deltaTime;
         }
@@ -185,7 +183,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
@@ -307,13 +304,12 @@ namespace UnityEngine
     public enum ParticleSystemStopAction
     {
         None,
-        Disable,
-        Destroy
+        Disable
     }
 
     /// <summary>
     /// Plays from the moment its object turns active, for main.duration seconds of scaled time;
-    /// then its stop action may turn the object off or destroy it, as Unity does.
+    /// then its stop action may turn the object off, as Unity does.
     /// </summary>
     public class ParticleSystem : Component
     {
@@ -336,8 +332,6 @@ namespace UnityEngine
             playedAt = -1;
             if (stopAction == ParticleSystemStopAction.Disable)
                 gameObject.SetActive(false);
-            else if (stopAction == ParticleSystemStopAction.Destroy)
-                Destroy(gameObject);
         }
 
         /// <summary>
@@ -391,12 +385,8 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
         FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     /// <summary>

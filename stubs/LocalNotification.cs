@@ -1,20 +1,17 @@
 // Stand-in for LocalNotification, the phone's notifications of src/GameManager.cs. The service is not rebuilt:
 // SendNotification keeps the pending notification by id, CancelNotification drops it; nothing is ever shown.
-// Left out: colour, sound, vibration, lights, icon and execute mode (accepted and dropped), firing, repeats.
-using System;
+// Left out: title, colour, sound, vibration, lights, icon and execute mode (accepted and dropped), firing, repeats.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class LocalNotification
 {
-    public enum NotificationExecuteMode { Inexact, Exact, ExactAndAllowWhileIdle }
+    public enum NotificationExecuteMode { Inexact }
 
     public class Notification
     {
         public long delaySeconds;
-        public string title;
         public string message;
-        public DateTime sentAtUtc;
     }
 
     public static readonly Dictionary<int, Notification> pending = new Dictionary<int, Notification>();
@@ -22,10 +19,7 @@ public static class LocalNotification
     public static void SendNotification(int id, long delaySeconds, string title, string message, Color color,
         bool sound, bool vibrate, bool lights, string bigIcon, NotificationExecuteMode executeMode)
     {
-        pending[id] = new Notification
-        {
-            delaySeconds = delaySeconds, title = title, message = message, sentAtUtc = DateTime.UtcNow
-        };
+        pending[id] = new Notification { delaySeconds = delaySeconds, message = message };
     }
 
     public static void CancelNotification(int id)
