@@ -1,6 +1,6 @@
 // Stand-in for ZPlayerPrefs, a secured PlayerPrefs that cannot be had here: a small working replacement, not the
-// original. Values live in UnityEngine.PlayerPrefs under an HMAC of the key, AES-encrypted (random IV, HMAC tag,
-// base64) with keys made by PBKDF2 from the password and salt; before Initialize, from fixed placeholder strings.
+// original. Values live in UnityEngine.PlayerPrefs under an HMAC of the key, AES-encrypted (random IV, base64) with
+// keys made by PBKDF2 from the password and salt; before Initialize, from fixed placeholder strings.
 // A value that cannot be read back counts as missing. Left out: types other than int, deleting, the original format.
 using System;
 using System.Globalization;
@@ -12,15 +12,13 @@ public static class ZPlayerPrefs
 {
     private static byte[] aesKey;
     private static byte[] nameKey;
-    private static byte[] tagKey;
 
     public static void Initialize(string password, string salt)
     {
         byte[] keys = Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(password ?? ""),
-            Encoding.UTF8.GetBytes(salt ?? ""), 10000, HashAlgorithmName.SHA256, 96);
+            Encoding.UTF8.GetBytes(salt ?? ""), 10000, HashAlgorithmName.SHA256, 64);
         aesKey = keys[..32];
-        nameKey = keys[32..64];
-        tagKey = keys[64..];
+        nameKey = keys[32..];
     }
 
     public static bool HasKey(string key)
@@ -43,8 +41,7 @@ public static class ZPlayerPrefs
         using (Aes aes = Aes.Create())
         {
             aes.Key = aesKey;
-            byte[] body = [.. iv, .. aes.EncryptCbc(plain, iv)];
-            PlayerPrefs.SetString(name, Convert.ToBase64String([.. body, .. Tag(name, body)]));
+            PlayerPrefs.SetString(name, Convert.ToBase64String([.. iv, .. aes.EncryptCbc(plain, iv)]));
         }
     }
 
@@ -64,14 +61,14 @@ public static class ZPlayerPrefs
         try
         {
             byte[] data = Convert.FromBase64String(PlayerPrefs.GetString(name));
-            if (data.Length < 64 || !CryptographicOperations.FixedTimeEquals(data[^32..], Tag(name, data[..^32])))
+            if (data.Length < 32)
             {
                 return false;
             }
             using (Aes aes = Aes.Create())
             {
                 aes.Key = aesKey;
-                byte[] plain = aes.DecryptCbc(data[16..^32], data[..16]);
+                byte[] plain = aes.DecryptCbc(data[16..], data[..16]);
                 return int.TryParse(Encoding.UTF8.GetString(plain), NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
             }
         }
@@ -88,11 +85,5 @@ public static class ZPlayerPrefs
             Initialize("stand-in placeholder password", "stand-in placeholder salt");
         }
         return "zpp_" + Convert.ToHexString(HMACSHA256.HashData(nameKey, Encoding.UTF8.GetBytes(key)));
-    }
-
-    private static byte[] Tag(string name, byte[] body)
-    {
-        byte[] data = [.. Encoding.UTF8.GetBytes(name), .. body];
-        return HMACSHA256.HashData(tagKey, data);
     }
 }
