@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games (sign-in, achievements, leaderboards) of src/SocialLogin.cs,
-// SocialAchievementLeaderboard.cs and GameManager.cs. The service is not rebuilt: sign-in succeeds at once unless a test sets refuseSignIn; reports are
-// kept per id (callback: signed in or not); the UIs are counted. Left out: accounts, networking, the configuration.
+// SocialAchievementLeaderboard.cs and GameManager.cs. The service is not rebuilt: sign-in succeeds at once unless a
+// test sets refuseSignIn; reports are kept per id and answer true only while signed in (signed out: nothing kept,
+// false); the UIs are counted. Left out: accounts, networking, the configuration.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -63,13 +64,19 @@ namespace GooglePlayGames
 
         public void ReportProgress(string achievementId, double progress, Action<bool> callback)
         {
-            achievements[achievementId] = progress;
+            if (localUser.authenticated)
+            {
+                achievements[achievementId] = progress;
+            }
             callback(localUser.authenticated);
         }
 
         public void ReportScore(long score, string leaderboardId, Action<bool> callback)
         {
-            scores[leaderboardId] = score;
+            if (localUser.authenticated)
+            {
+                scores[leaderboardId] = score;
+            }
             callback(localUser.authenticated);
         }
 

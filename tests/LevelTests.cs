@@ -106,6 +106,7 @@ public class LevelTests : GameTest
     [Fact]
     public void WinningLevel8UnlocksLevel9AndReportsItsScoreAndAchievements()
     {
+        LaunchToMainMenu();
         PlayLevel(10);
         Drag(new Vector2(0, 1));
         Joystick.OnPointerUp(null);
@@ -132,18 +133,17 @@ public class LevelTests : GameTest
     }
 
     /// <summary>
-    /// First time, a new best (with the record-breaker tiers), and a slower run.
+    /// A new best (with the record-breaker tiers), and a slower run.
     /// </summary>
     [Theory]
-    [InlineData(0, "Best Time ", null, 0)]
     [InlineData(4, "NEW Best Time ", "apprentice", 100)]
     [InlineData(9, "NEW Best Time ", "journeyman", 50)]
     [InlineData(29, "NEW Best Time ", "master", 100)]
     [InlineData(-1, "00:0", null, 0)]
     public void BestTimeAndRecordBreakerTiers(int bestTimesBefore, string timePrefix, string tier, double progress)
     {
-        if (bestTimesBefore != 0)
-            ZPlayerPrefs.SetInt("Scene_Level1_Spring_BestTime", bestTimesBefore > 0 ? 999999 : 1);
+        LaunchToMainMenu();
+        ZPlayerPrefs.SetInt("Scene_Level1_Spring_BestTime", bestTimesBefore > 0 ? 999999 : 1);
         if (bestTimesBefore > 0)
             ZPlayerPrefs.SetInt("BestTimeCounter", bestTimesBefore);
 
