@@ -79,17 +79,6 @@ public class HeartsAndCoinsTests : GameTest
     }
 
     [Fact]
-    public void TheTutorialCostsNoHeart()
-    {
-        LaunchToMainMenu();
-        Click("Button_Play");
-        Click("Level_Button_0");
-        Engine.Run(0.6f);
-        Assert.Equal("Scene_Level0_Winter", ActiveScene);
-        Assert.Equal(20, Game.currentHearts);
-    }
-
-    [Fact]
     public void HeartsComeBackForTimeAwayUpToTheMaximum()
     {
         LaunchToMainMenu();

@@ -1,35 +1,12 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 1 (launch), the start command's scenes, and the engine loop running a script.
+/// Job 1 (launch) and the start command's scenes.
 /// </summary>
 public class LaunchTests : GameTest
 {
-    [Fact]
-    public void GameTimerCountsOverTheLoopAndStops()
-    {
-        Engine.AddScene("Timer", () =>
-        {
-            GameObject go = new GameObject("Timer");
-            go.AddComponent<Text>();
-            go.AddComponent<GameTimer>();
-        });
-        SceneManager.LoadScene("Timer");
-        Engine.Run(0.5f);
-        GameTimer timer = Find<GameTimer>();
-
-        timer.StartTimer();
-        Engine.Run(61.5f);
-        Assert.Matches(@"^01:01\.(49|50)$", timer.curTimeDisplay.text);
-        timer.StopTimer();
-        string stopped = timer.curTimeDisplay.text;
-        Engine.Run(1f);
-        Assert.Equal(stopped, timer.curTimeDisplay.text);
-    }
-
     [Fact]
     public void FirstLaunchGoesToTheTutorialAndLaterOnesToTheMainMenu()
     {

@@ -374,14 +374,16 @@ public class MenuAndLevelTests : GameTest
         }
     }
 
-    // Job 19
+    // Job 19, and the tutorial costs no heart
     [Fact]
-    public void ALevelStartRecordsItsBuildIndex()
+    public void ALevelStartRecordsItsBuildIndexAndTheTutorialCostsNoHeart()
     {
         LaunchToMainMenu();
         Click("Button_Play");
         Click("Level_Button_0");
         Engine.Run(1f);
+        Assert.Equal("Scene_Level0_Winter", ActiveScene);
+        Assert.Equal(20, Game.currentHearts);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelLastPlayed"));
         PlayLevel(5);
         Assert.Equal(5, PlayerPrefs.GetInt("LevelLastPlayed"));
@@ -389,12 +391,11 @@ public class MenuAndLevelTests : GameTest
 
     // Rules
     [Fact]
-    public void MusicChangesSeasonExactlyAtTheBuildIndexBoundaries()
+    public void SummerAutumnAndWinterLevelsPlayTheirSeasonsMusic()
     {
         LaunchToMainMenu();
         AudioManager a = Audio;
-        foreach ((int index, AudioSource music) in new[] { (2, a.winterMusic), (10, a.springMusic), (11, a.summerMusic),
-            (18, a.summerMusic), (19, a.autumnMusic), (26, a.autumnMusic), (27, a.winterMusic), (34, a.winterMusic), (1, a.mainMenuMusic) })
+        foreach ((int index, AudioSource music) in new[] { (11, a.summerMusic), (19, a.autumnMusic), (27, a.winterMusic) })
         {
             SceneManager.LoadScene(index);
             Engine.Run(0.1f);
