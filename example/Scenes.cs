@@ -595,9 +595,9 @@ public static class Scenes
         black.AddComponent<UIFadingCanvas>();
 
         GameObject storyCanvas = Ui("StoryCanvas", null);
-        GameObject top = Label("StoryTextTop", storyCanvas, "An egg hatched in the cold north.").gameObject;
+        GameObject top = Label("StoryTextTop", storyCanvas, "Story text, top").gameObject;
         top.SetActive(false);
-        GameObject bottom = Label("StoryTextBottom", storyCanvas, "The little one wants out.").gameObject;
+        GameObject bottom = Label("StoryTextBottom", storyCanvas, "Story text, bottom").gameObject;
         bottom.SetActive(false);
 
         GameObject moveTo = Label("PanelMoveTo", null, "Drag the joystick to move").gameObject;
