@@ -614,6 +614,7 @@ public static class Scenes
         EggListener egg = nest.AddComponent<EggListener>();
         egg.gameStory = story;
         egg.blackCanvas = black;
+        nest.AddComponent<NestHatchClip>();
 
         // Between the start and the exit
         Box("InstructionTrigger", level, InstructionPosition, new Vector3(2, 2, 2), true)

@@ -21,11 +21,8 @@ public class LevelTests : GameTest
         Assert.Equal(1f, Find("StoryTextBottom").GetComponent<Text>().canvasRenderer.GetAlpha(), 2);
         Assert.Null(Player);
 
-        // The egg's animation events start the level; the character lands and the move panel shows.
-        EggListener egg = Find<EggListener>();
-        egg.FadeToBlack();
-        egg.BeginStoryTelling();
-        Engine.Run(0.2f);
+        // The egg's hatch clip starts the level; the character lands and the move panel shows.
+        Engine.Run(3f);
         Assert.True(Player.GetComponent<PlayerController>().grounded);
         Assert.NotNull(Find("PanelMoveTo"));
         Find("ControlsCanvas");
