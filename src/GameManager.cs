@@ -86,8 +86,9 @@ public class GameManager : MonoBehaviour {
         else if (instance != this)
         {
             // Only the first GameManager survives; later copies from reloaded scenes are destroyed
-            // so there is one timer and one balance.
+            // so there is one timer and one balance; the copy runs none of the setup below.
             Destroy(gameObject);
+            return;
         }
 
         // Keeps the surviving instance alive across scene loads; the scene-loaded hook below
@@ -212,14 +213,14 @@ public class GameManager : MonoBehaviour {
 
     /// <summary>
     /// Adds a tenth of the amount in each of ten steps, 0.05 s apart, about half a second overall.
-    /// With integer division 50 coins gives 5 per step.
+    /// With integer division 55 coins gives 5 per step, and the first step also adds the 5 left over.
     /// </summary>
     IEnumerator CoinCounter(int coinsAdded)
     {
         int counter = 0;
         while (counter < 10)
         {
-            instance.totalCoins += coinsAdded / 10;
+            instance.totalCoins += coinsAdded / 10 + (counter == 0 ? coinsAdded % 10 : 0);
             levelSelectionCoinText.text = instance.totalCoins.ToString();
             if (uiStore != null)
             {
@@ -264,8 +265,7 @@ public class GameManager : MonoBehaviour {
 			nextLevelButton.SetActive (false);
             totalTimeText.gameObject.SetActive(false);
             getMoreCoinsButton.SetActive(false);
-			// Marks the scene as played even on a loss. Because the key then exists, a later first
-			// win on this scene does not report the per-level achievement below.
+			// Marks the scene as played even on a loss, with 1; a win marks it 2 below.
 			string levelStatusString = SceneManager.GetActiveScene ().name + "_PlayStatus";
 			if (!ZPlayerPrefs.HasKey (levelStatusString)) {
 				ZPlayerPrefs.SetInt (levelStatusString, 1);
@@ -333,12 +333,11 @@ public class GameManager : MonoBehaviour {
 
                 //Level Status - just counts the 1st time you complete the stage - counter for unlocking all achievement
                 string levelStatusString = SceneManager.GetActiveScene().name + "_PlayStatus";
-                // The per-level achievement is reported only on the first recorded play of the
-                // scene.
-                if (!ZPlayerPrefs.HasKey(levelStatusString))
+                // The per-level achievement is reported only on the first win of the scene.
+                if (ZPlayerPrefs.GetInt(levelStatusString) != 2)
                 {
                     UnlockInControlAchievement(instance.buildIndex - 2);
-                    ZPlayerPrefs.SetInt(levelStatusString, 1);
+                    ZPlayerPrefs.SetInt(levelStatusString, 2);
                 }
 
 

@@ -33,6 +33,12 @@ public class HeartsAndCoinsTests : GameTest
         Assert.Equal(15, Game.totalCoins);
         Assert.Equal("15", menuCoins.text);
         Assert.Equal(Game.multipleCoinsAudioClip, AudioManager.instance.sfxSource2.clip);
+
+        // An amount that ten steps do not divide still counts up to the saved total.
+        Game.AddTotalCoins(5);
+        Engine.Run(1f);
+        Assert.Equal(20, Game.totalCoins);
+        Assert.Equal(20, ZPlayerPrefs.GetInt("lastSavedTotalCoins"));
     }
 
     [Fact]
@@ -83,11 +89,17 @@ public class HeartsAndCoinsTests : GameTest
     {
         LaunchToMainMenu();
         Game.currentHearts = 15;
+        ZPlayerPrefs.SetInt("lastSavedHearts", 15);
         PlayerPrefs.SetInt("nextHeartTimestamp", GameManager.CurrentTimestamp() - 400);
         Engine.Run(1f);
 
         // 400 s overdue: one heart for the due time and one per whole 180 s, 40 s kept.
         Assert.Equal(18, Game.currentHearts);
+        // A manager copy that a scene brings is dropped without reloading the saved hearts.
+        Object.Instantiate(Find<GameLoader>().gameManager);
+        Engine.Run(0.1f);
+        Assert.Equal(18, Game.currentHearts);
+        Assert.Single(Object.FindObjectsOfType<GameManager>());
         Text countdown = Find("CountdownTimer").GetComponent<Text>();
         Assert.True(countdown.enabled);
         Assert.Matches("^02:(19|20)$", countdown.text);

@@ -104,6 +104,10 @@ public class LevelTests : GameTest
     public void WinningLevel8UnlocksLevel9AndReportsItsScoreAndAchievements()
     {
         LaunchToMainMenu();
+        // A loss first: the first win still reports the level's achievement.
+        PlayLevel(10);
+        MovePlayer(Scenes.KillZonePosition);
+        Engine.Run(0.1f);
         PlayLevel(10);
         Drag(new Vector2(0, 1));
         Joystick.OnPointerUp(null);
