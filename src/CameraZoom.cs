@@ -52,7 +52,7 @@ public class CameraZoom : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     IEnumerator ZoomOut()
     {
-        while (Vector3.Distance(mainCamObj.transform.position, DataLevels.CamPos[curLevel]) > 0.1f && Mathf.Abs(mainCam.orthographicSize - DataLevels.OrthoSize[curLevel]) > 0.1f)
+        while (Vector3.Distance(mainCamObj.transform.position, DataLevels.CamPos[curLevel]) > 0.1f || Mathf.Abs(mainCam.orthographicSize - DataLevels.OrthoSize[curLevel]) > 0.1f)
         {
             // Each frame covers speed × deltaTime of the remaining gap, about 1/6 at 60 fps. It
             // never lands exactly, hence the 0.1 threshold.

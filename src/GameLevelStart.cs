@@ -137,7 +137,7 @@ public class GameLevelStart : MonoBehaviour
     IEnumerator ZoomIn()
     {
         //LERPS TO DEFAULT POSITION AS LONG AS IT IS GREATER THAN 0.1F
-        while (Vector3.Distance(mainCamObj.transform.position, defaultCamPos) > 0.1f && Mathf.Abs(mainCam.orthographicSize - defaultCamSize) > 0.1f)
+        while (Vector3.Distance(mainCamObj.transform.position, defaultCamPos) > 0.1f || Mathf.Abs(mainCam.orthographicSize - defaultCamSize) > 0.1f)
         {
             //CAM POS LERP
             mainCamObj.transform.position = Vector3.Lerp(mainCamObj.transform.position, defaultCamPos, speed * Time.deltaTime);
@@ -151,8 +151,8 @@ public class GameLevelStart : MonoBehaviour
         }
         //SET CAMERA TO DEFAULT POSITION
         mainCamObj.transform.position = defaultCamPos;
-        // The loop uses &&, so it ends once either position or size is within 0.1. These snaps
-        // finish the other. For level 0 the opening framing already equals the default, so the
+        // The loop runs until both position and size are within 0.1. These snaps finish
+        // both. For level 0 the opening framing already equals the default, so the
         // loop body never runs.
         mainCam.orthographicSize = defaultCamSize;
 

@@ -53,8 +53,6 @@ public class GameLogoAuto : MonoBehaviour
         {
             sceneName = "Scene_Level0_Winter";
             LoadNextScene();
-            // The flag is cleared right away, although the scene only switches about 3 s later.
-            PlayerPrefs.SetInt("First Load", 0);
         }
 
         else
@@ -87,7 +85,8 @@ public class GameLogoAuto : MonoBehaviour
         yield return new WaitForSeconds(fadeTime);
 
         // sceneName is overwritten in Start, so any value set in the Inspector never reaches this
-        // line.
+        // line. The first-load flag is cleared only now that the scene switches.
+        PlayerPrefs.SetInt("First Load", 0);
         SceneManager.LoadScene(sceneName);
     }
 }
