@@ -30,9 +30,7 @@ public class TriggerKillPlayer : MonoBehaviour
             GameManager.instance.GameOverPanel("OH NO!");
 
             // Spawned before the character is hidden, at its last position.
-            GameObject instance =
-                Instantiate(prefabDeathParticle,
-                playerCharacter.transform.position, Quaternion.identity);
+            Instantiate(prefabDeathParticle, playerCharacter.transform.position, Quaternion.identity);
 
             playerCharacter.SetActive(false);
             playerShadow.SetActive(false);

@@ -40,9 +40,7 @@ public class TriggerLevelExit : MonoBehaviour
                 playerController.enabled = false;
                 playerCharacter.SetActive(false);
 
-                GameObject instance =
-                    Instantiate(prefabExitParticle,
-                    playerCharacter.transform.position, Quaternion.identity);
+                Instantiate(prefabExitParticle, playerCharacter.transform.position, Quaternion.identity);
 
                 if (GameManager.instance.buildIndex != 34) // LEVEL 32 done
                 {
