@@ -24,8 +24,8 @@ public class GameTimer : MonoBehaviour
         {
             curTime += Time.deltaTime;
 
-            // Format milliseconds
-            int milliSeconds = Mathf.FloorToInt((curTime * 100) % 100);
+            // Format hundredths of a second
+            int hundredths = Mathf.FloorToInt((curTime * 100) % 100);
 
             // Format seconds
             int seconds = Mathf.FloorToInt(curTime % 60);
@@ -41,7 +41,7 @@ public class GameTimer : MonoBehaviour
             // 60.0f / 60 = 1
             // 59.0f / 60 = 0.98 rounded down to 0
 
-            curTimeDisplay.text = string.Format("{0:D2}:{1:D2}.{2:D2}", minutes, seconds, milliSeconds);
+            curTimeDisplay.text = string.Format("{0:D2}:{1:D2}.{2:D2}", minutes, seconds, hundredths);
         }
     }
 
@@ -57,9 +57,7 @@ public class GameTimer : MonoBehaviour
 
     public void StoreBestTime()
     {
-        Scene scene = SceneManager.GetActiveScene();
-        string activeScene = scene.name;
-        string recordName = activeScene + "_BestTime";
+        string recordName = SceneManager.GetActiveScene().name + "_BestTime";
 
         totalMillisec = Mathf.FloorToInt(curTime * 1000);
         if (ZPlayerPrefs.HasKey(recordName))
