@@ -481,17 +481,16 @@ public class GameManager : MonoBehaviour {
                 {
                     // Continuing the example: the next due time is old + 2*180 + 180 = old + 540,
                     // which is 140 s from now, keeping the leftover 40 s of progress.
-                    int nextDi = nextHeartRegenTimestamp.Value + timeBlockPassed * instance.heartRegenSeconds;
-                    nextHeartRegenTimestamp = nextDi + instance.heartRegenSeconds;
+                    nextHeartRegenTimestamp = nextHeartRegenTimestamp.Value + timeBlockPassed * instance.heartRegenSeconds + instance.heartRegenSeconds;
                     timeLeftToNextRegen = nextHeartRegenTimestamp - ts;
                     PlayerPrefs.SetInt("nextHeartTimestamp", nextHeartRegenTimestamp.Value);
                 }
             }
 
-            int chTmp = instance.currentHearts + heartToGive ;
+            int newHearts = instance.currentHearts + heartToGive;
             // The gain is capped at the maximum, so an overshoot from a long absence is dropped.
-            if (chTmp > instance.maximumHearts) chTmp = instance.maximumHearts;
-            instance.currentHearts = chTmp;
+            if (newHearts > instance.maximumHearts) newHearts = instance.maximumHearts;
+            instance.currentHearts = newHearts;
             // Reset so the same hearts are not granted again on the next tick.
             heartToGive = 0;
 
@@ -499,15 +498,13 @@ public class GameManager : MonoBehaviour {
             {
                 instance.countdownTimer.GetComponent<Text>().enabled = true;
                 //update display
-                int ts2 = timeLeftToNextRegen.Value;
                 // Passes the countdown already adjusted by any catch-up above.
-                UpdateHeartTickDisplay(ts2);
+                UpdateHeartTickDisplay(timeLeftToNextRegen.Value);
             }
 
-            int maxTmp = instance.maximumHearts - instance.currentHearts;
             // Seconds until full, used for the reminder. Example: 3 hearts missing at 180 s each
             // is 540; with 60 s left on the current heart, 540 - (180 - 60) = 420.
-            secondsNeededToFullHealth = maxTmp * heartRegenSeconds;
+            secondsNeededToFullHealth = (instance.maximumHearts - instance.currentHearts) * heartRegenSeconds;
             if (timeLeftToNextRegen.Value > 0)
             {
                 secondsNeededToFullHealth = secondsNeededToFullHealth - (heartRegenSeconds - timeLeftToNextRegen.Value);
@@ -656,8 +653,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public static int CurrentTimestamp()
     {
-        TimeSpan span = (System.DateTime.UtcNow - epochStart);
-        return (int)(span.TotalSeconds);
+        return (int)(DateTime.UtcNow - epochStart).TotalSeconds;
     }
 
     public void InstantiateVideoRewardCanvas()
@@ -682,7 +678,7 @@ public class GameManager : MonoBehaviour {
     void NotifyFullHeartsTimer()
     {
         // Uses the same id 1 that Start and the pause handlers cancel.
-        LocalNotification.SendNotification(1, (long)secondsNeededToFullHealth, "Oily Man", "Your hearts are full!", Color.white, true, true, true, string.Empty, LocalNotification.NotificationExecuteMode.Inexact);
+        LocalNotification.SendNotification(1, secondsNeededToFullHealth, "Oily Man", "Your hearts are full!", Color.white, true, true, true, string.Empty, LocalNotification.NotificationExecuteMode.Inexact);
     }
 
     /// <summary>
