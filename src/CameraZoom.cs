@@ -11,7 +11,7 @@ public class CameraZoom : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     public GameObject mainCamObj, pauseBtn, startRecordingBtn;
     private Camera mainCam;
-    private CameraController CameraController;
+    private CameraController cameraController;
     private int curLevel;
     private Vector3 defaultCamPos;
     private float defaultCamSize;
@@ -21,7 +21,7 @@ public class CameraZoom : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     private void Awake()
     {
         mainCam = mainCamObj.GetComponent<Camera>();
-        CameraController = mainCamObj.GetComponent<CameraController>();
+        cameraController = mainCamObj.GetComponent<CameraController>();
         // Entry 0 of DataLevels is the default view, and curLevel indexes the level's own view.
         defaultCamPos = DataLevels.CamPos[0];
         defaultCamSize = DataLevels.OrthoSize[0];
@@ -36,7 +36,7 @@ public class CameraZoom : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         pauseBtn.SetActive(false);
         // Disabled so CameraController cannot move the camera while the zoom runs.
-        CameraController.enabled = false;
+        cameraController.enabled = false;
         StartCoroutine("ZoomOut");
     }
 
@@ -44,7 +44,7 @@ public class CameraZoom : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         // Stopped by the same string name it was started with.
         StopCoroutine("ZoomOut");
-        CameraController.enabled = true;
+        cameraController.enabled = true;
         mainCamObj.transform.position = defaultCamPos;
         mainCam.orthographicSize = defaultCamSize;
         pauseBtn.SetActive(true);

@@ -113,9 +113,9 @@ public class GameLevelStart : MonoBehaviour
     private void Initialize() 
     {
         // The build index selects the opening framing and must be below 35.
-        int indexAdj = GameManager.instance.buildIndex;
-        mainCamObj.transform.position = DataLevels.CamPos[indexAdj]; //grabs cam pos value from datalevel script.
-        mainCam.orthographicSize = DataLevels.OrthoSize[indexAdj]; //grabs cam size from datalevel script.
+        int buildIndex = GameManager.instance.buildIndex;
+        mainCamObj.transform.position = DataLevels.CamPos[buildIndex]; //grabs cam pos value from datalevel script.
+        mainCam.orthographicSize = DataLevels.OrthoSize[buildIndex]; //grabs cam size from datalevel script.
         // The camera controller is disabled so it cannot override the scripted framing.
         ToggleGUI(1);
     }

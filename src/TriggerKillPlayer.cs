@@ -43,8 +43,8 @@ public class TriggerKillPlayer : MonoBehaviour
 
     private void SetAllCollidersStatus(bool active)
     {       
-        BoxCollider[] collider = GetComponents<BoxCollider>();
-        foreach (BoxCollider col in collider)
+        BoxCollider[] colliders = GetComponents<BoxCollider>();
+        foreach (BoxCollider col in colliders)
         {
             col.enabled = active;
         }

@@ -2,18 +2,18 @@ using UnityEngine;
 
 public class UIRotate : MonoBehaviour
 {
-    private RectTransform thisObject;
+    private RectTransform rectTransform;
     public float speed;
 
     void Start()
     {
-        thisObject = gameObject.GetComponent<RectTransform>();
+        rectTransform = gameObject.GetComponent<RectTransform>();
     }
 
     void Update()
     {
         // Speed is degrees per second about the screen axis, so 90 gives a quarter turn each
         // second.
-        thisObject.Rotate(Vector3.forward * speed * Time.deltaTime);
+        rectTransform.Rotate(Vector3.forward * speed * Time.deltaTime);
     }
 }

@@ -51,8 +51,8 @@ public class UIUnlockLevel : MonoBehaviour
 
         // The parent's name needs a third '_'-separated part that is an integer, e.g.
         // "Level_Button_12" gives 12.
-        string[] str = selectedLockedLevelOverlay.transform.parent.name.Split('_');
-        int levelNum = int.Parse(str[2]);
+        string[] nameParts = selectedLockedLevelOverlay.transform.parent.name.Split('_');
+        int levelNum = int.Parse(nameParts[2]);
 
         GameManager.instance.UnlockLevel(levelNum);
 
