@@ -592,7 +592,7 @@ public class GameManager : MonoBehaviour {
 	{
         if (seconds >= 0)
         {
-            countdownTimer.gameObject.SetActive(true);
+            countdownTimer.SetActive(true);
             TimeSpan t = TimeSpan.FromSeconds(seconds);
             countdownTimerText = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
         }

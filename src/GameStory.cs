@@ -133,8 +133,8 @@ public class GameStory : MonoBehaviour
                 character.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
                 character.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
 
-                panelInstructionExit.gameObject.SetActive(false);
-                guiCanvas.gameObject.SetActive(true);
+                panelInstructionExit.SetActive(false);
+                guiCanvas.SetActive(true);
 
                 GameManager.instance.quitEnabled = true;
                 break;

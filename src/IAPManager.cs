@@ -92,7 +92,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             else
             {
                 if (IAPManager.instance.loadingInstance != null)
-                    Destroy(IAPManager.instance.loadingInstance.gameObject);
+                    Destroy(IAPManager.instance.loadingInstance);
 
                 Debug.Log("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
                 InstantiateCoinPurchaseFeedback(true, false, false, null);
@@ -158,7 +158,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
         if (IAPManager.instance.loadingInstance != null)
-            Destroy(IAPManager.instance.loadingInstance.gameObject);
+            Destroy(IAPManager.instance.loadingInstance);
 
         if (String.Equals(args.purchasedProduct.definition.id, PRODUCT_REMOVEADS, StringComparison.Ordinal))
         {
@@ -206,7 +206,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
-        Destroy(IAPManager.instance.loadingInstance.gameObject);
+        Destroy(IAPManager.instance.loadingInstance);
 
         Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
         InstantiateCoinPurchaseFeedback(false, false, true, failureReason.ToString());

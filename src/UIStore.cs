@@ -103,7 +103,7 @@ public class UIStore : MonoBehaviour
         GameManager.instance.uiStore = this;
 
         IAPManager.instance.uiStoreInstance = this.gameObject;
-        IAPManager.instance.uiStoreScript = this.gameObject.GetComponent<UIStore>();
+        IAPManager.instance.uiStoreScript = this;
         // StoreCanvasState depends on a CanvasGroup on this same object.
         storeCanvasGroup = this.gameObject.GetComponent<CanvasGroup>();
 
