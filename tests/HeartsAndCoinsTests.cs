@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 and 7: coins, and hearts with their regeneration and reminder.
+/// Coins, and hearts with their regeneration and reminder.
 /// </summary>
 public class HeartsAndCoinsTests : GameTest
 {

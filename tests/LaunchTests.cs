@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 1 (launch) and the start command's scenes.
+/// The launch and the start command's scenes.
 /// </summary>
 public class LaunchTests : GameTest
 {

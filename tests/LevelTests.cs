@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 to 5: the tutorial, playing a level, winning and losing.
+/// The tutorial, playing a level, winning and losing.
 /// </summary>
 public class LevelTests : GameTest
 {

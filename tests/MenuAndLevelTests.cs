@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 12-19: audio, Escape, pause, rating and end game, Google Play Games, camera zoom, the
+/// Audio, Escape, pause, rating and end game, Google Play Games, camera zoom, the
 /// level mechanics and the last played level; then the rules they rest on.
 /// </summary>
 public class MenuAndLevelTests : GameTest
@@ -39,7 +39,6 @@ public class MenuAndLevelTests : GameTest
         Engine.Run(4f);
     }
 
-    // Job 12
     [Fact]
     public void MusicFollowsTheSceneAndTheSlidersSetAndSaveTheVolumes()
     {
@@ -74,7 +73,6 @@ public class MenuAndLevelTests : GameTest
         Assert.All(Audio.music, s => Assert.Equal(0.5f, s.volume, 4));
     }
 
-    // Job 13, main menu
     [Fact]
     public void EscapeOnTheMainMenuOpensTheQuitDialogClosesOptionsAndYesQuits()
     {
@@ -101,7 +99,6 @@ public class MenuAndLevelTests : GameTest
         Assert.Equal(frames, Time.frameCount);
     }
 
-    // Job 13, in a level
     [Fact]
     public void EscapeInALevelFreezesAndHidesTheControlsAndNoGivesThemBack()
     {
@@ -119,7 +116,6 @@ public class MenuAndLevelTests : GameTest
         Assert.Equal(Vector2.zero, Joystick.joystickInput);
     }
 
-    // Job 14
     [Fact]
     public void PauseStopsMusicAndTimeAndResumeGivesThemBack()
     {
@@ -137,7 +133,6 @@ public class MenuAndLevelTests : GameTest
         Assert.True(GameObject.Find("PausePanel") == null);
     }
 
-    // Job 15, rating prompt
     [Fact]
     public void RatingPromptShowsOnceAfterBuildIndex7AndRateOpensTheStorePage()
     {
@@ -160,7 +155,6 @@ public class MenuAndLevelTests : GameTest
         Assert.True(Object.FindObjectOfType<UIRating>() == null);
     }
 
-    // Job 15, end game
     [Fact]
     public void LastLevelWinShowsTheEndGameOnceAndClosingShowsTheGameOverPanel()
     {
@@ -206,7 +200,6 @@ public class MenuAndLevelTests : GameTest
         Assert.All(switchedOn, n => Assert.True(n > 0));
     }
 
-    // Job 16
     [Fact]
     public void MainMenuSignsInAndTheButtonsShowAchievementsAndLeaderboards()
     {
@@ -241,7 +234,6 @@ public class MenuAndLevelTests : GameTest
         Assert.Equal("Scene_Level0_Winter", ActiveScene);
     }
 
-    // Job 17
     [Fact]
     public void HoldingZoomShowsTheLevelOverviewAndReleasingRestoresTheCloseUp()
     {
@@ -265,7 +257,6 @@ public class MenuAndLevelTests : GameTest
         Find("Button_Pause");
     }
 
-    // Job 18: the zones acting on the player
     [Fact]
     public void ZonesPushFlipAndTurnThePlayer()
     {
@@ -298,7 +289,6 @@ public class MenuAndLevelTests : GameTest
         Assert.InRange((float)System.Math.Abs(System.Math.Atan2(offset.z, offset.x) * 180 / System.Math.PI), 40f, 46f);
     }
 
-    // Job 18: the mechanics on a clock from the level's start
     [Fact]
     public void FallingRockCyclesAndDelayedObjectsAppear()
     {
@@ -324,7 +314,6 @@ public class MenuAndLevelTests : GameTest
         Assert.True(Shows("OH NO!"));
     }
 
-    // Job 18: triggers, animation events and moving scenery
     [Fact]
     public void TriggersActivateAndAnimateAndTheSceneryMoves()
     {
@@ -360,7 +349,6 @@ public class MenuAndLevelTests : GameTest
         Assert.Equal(0f, runner.anim.GetFloat("speed"));
     }
 
-    // Job 18: the gate colour by season
     [Fact]
     public void ExitGateIsCreamInWinterAndWhiteElsewhere()
     {
@@ -374,7 +362,6 @@ public class MenuAndLevelTests : GameTest
         }
     }
 
-    // Job 19, and the tutorial costs no heart
     [Fact]
     public void ALevelStartRecordsItsBuildIndexAndTheTutorialCostsNoHeart()
     {

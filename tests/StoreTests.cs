@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 8-11 (issue 8): store, unlocking levels, ads and purchases, video reward; then the rules
+/// Store, unlocking levels, ads and purchases, video reward; then the rules
 /// and error paths they rest on.
 /// </summary>
 public class StoreTests : GameTest
@@ -37,7 +37,6 @@ public class StoreTests : GameTest
         Assert.True(Shows("OH NO!"));
     }
 
-    // Job 8
     [Fact]
     public void CoinPackIsDeclinedUntilThePurchaseIsApproved()
     {
@@ -63,7 +62,6 @@ public class StoreTests : GameTest
         Assert.Null(Object.FindObjectOfType<UIFeedback>());
     }
 
-    // Job 8
     [Fact]
     public void HeartCapacityAndRefillsAreBoughtWithCoins()
     {
@@ -90,7 +88,6 @@ public class StoreTests : GameTest
         Assert.Equal(15, ZPlayerPrefs.GetInt("lastSavedHearts"));
     }
 
-    // Job 8
     [Fact]
     public void RewardedAdInTheStoreGivesTenCoinsThenTheButtonCoolsDown()
     {
@@ -121,7 +118,6 @@ public class StoreTests : GameTest
         Assert.True(Find<UIStore>().getMoreCoinsTimerText.enabled);
     }
 
-    // Job 9
     [Fact]
     public void LevelUnlockedWithCoinsStaysUnlockedAfterARestart()
     {
@@ -152,7 +148,6 @@ public class StoreTests : GameTest
         Assert.Equal(10, Game.totalCoins);
     }
 
-    // Job 9
     [Fact]
     public void ShortOfCoinsTheUnlockGoesToTheCoinStoreAndBack()
     {
@@ -191,7 +186,6 @@ public class StoreTests : GameTest
         Assert.True(Game.levelUnlocked[17]);
     }
 
-    // Job 10
     [Fact]
     public void BannerShowsOnGameOverUntilAdsAreRemoved()
     {
@@ -222,7 +216,6 @@ public class StoreTests : GameTest
         Assert.False(AdinCube.Banner.shown);
     }
 
-    // Job 10
     [Fact]
     public void RestorePurchasesIsNotSupportedOnAndroid()
     {
@@ -235,7 +228,7 @@ public class StoreTests : GameTest
         Assert.True(Find("OptionsCanvas").GetComponent<CanvasGroup>().blocksRaycasts);
     }
 
-    // Job 11: the earn-coins button shows on a won level's panel.
+    // The earn-coins button shows on a won level's panel.
     [Fact]
     public void VideoRewardFromTheGameOverPanelAddsTenCoinsAndGoesToTheMainMenu()
     {
